@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 internal static class Program {
     [STAThread]
@@ -36,8 +37,8 @@ internal static class Program {
         if (arg.Length > 0 && arg.IndexOfAny(new[] {' ', '\t', '"'}) < 0) {
             return arg;
         }
-        // Backslashes before a quote are doubled before quotes are escaped, so x\"y becomes
-        // "x\\\"y" and stays one literal argument.
-        return "\"" + arg.Replace("\\\"", "\\\\\"").Replace("\"", "\\\"") + "\"";
+        // Backslashes before a quote or the end are doubled before quotes are escaped, so x\"y
+        // becomes "x\\\"y" and a b\ becomes "a b\\", each one literal argument.
+        return "\"" + Regex.Replace(arg, @"(\\*)(""|\z)", "$1$1$2").Replace("\"", "\\\"") + "\"";
     }
 }

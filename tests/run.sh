@@ -5,8 +5,8 @@ d=$(mktemp -d) && trap 'rm -rf "$d"' EXIT && cp -r src/bin/Debug/net48/. stubs/.
 pass=0 fail=0
 check() { if [ "$2" = "$3" ]; then pass=$((pass + 1)); else fail=$((fail + 1)); echo "FAIL $1: got [$2], want [$3]"; fi; }
 
-out=$(mono "$d/Launcher.exe" a 'b c' 'd"e' 'f\"g' '' h); rc=$?
-check start "$rc $out" "0 ['a', 'b c', 'd\"e', 'f\\\\\"g', '', 'h'] 1 $d/app"
+out=$(mono "$d/Launcher.exe" a 'b c' 'd"e' 'f\"g' 'k\\"l' '' 'm n\' h); rc=$?
+check start "$rc $out" "0 ['a', 'b c', 'd\"e', 'f\\\\\"g', 'k\\\\\\\\\"l', '', 'm n\\\\', 'h'] 1 $d/app"
 
 mono "$d/Launcher.exe" --quit >"$d/quit"; rc=$?
 check quit "$rc $(cat "$d/quit")" "0 ['--quit'] 1 $d/app"
