@@ -37,8 +37,9 @@ internal static class Program {
         if (arg.Length > 0 && arg.IndexOfAny(new[] {' ', '\t', '"'}) < 0) {
             return arg;
         }
-        // Backslashes before a quote or the end are doubled before quotes are escaped, so x\"y
-        // becomes "x\\\"y" and a b\ becomes "a b\\", each one literal argument.
+        // Backslashes before a quote are doubled before quotes are escaped, so x\"y becomes
+        // "x\\\"y" and stays one literal argument.
+        // So are backslashes at the end: a b\ becomes "a b\\".
         return "\"" + Regex.Replace(arg, @"(\\*)(""|\z)", "$1$1$2").Replace("\"", "\\\"") + "\"";
     }
 }
