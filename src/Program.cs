@@ -22,8 +22,7 @@ internal static class Program {
             CreateNoWindow = true
         };
         psi.EnvironmentVariables["PYTHONUTF8"] = "1";
-        var process = Process.Start(psi);
-        using (process) {
+        using (var process = Process.Start(psi)) {
             // Only --quit waits, at most 15 seconds; the launcher returns 0 either way.
             if (args.Contains("--quit")) {
                 process.WaitForExit(15000);
